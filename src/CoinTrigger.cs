@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class CoinTrigger : MonoBehaviour 
+{
+    public GameObject objParticle;
+	void Start () 
+	{
+		
+	}
+	
+	private void OnTriggerEnter(Collider col)
+	{
+       if(col.gameObject.tag.Equals("Player"))
+        {
+          HideChide();
+          Destroy(this.gameObject , 3f);   
+        }
+	}
+    void HideChide()
+    {
+        // Disabled first so the coin counts only once while it lingers for three seconds before
+        // Destroy.
+        GetComponent<BoxCollider>().enabled = false;
+        Constants._coinsCount++;
+        transform.GetChild(0).gameObject.SetActive(false);
+        AudioManager._Instance.OnCoinCollection();
+        if (objParticle)
+        {
+            objParticle.SetActive(true);
+            
+        }
+    }
+	void Update () 
+	{
+			
+	}
+}
