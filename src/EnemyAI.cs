@@ -57,13 +57,12 @@ public class EnemyAI : MonoBehaviour {
                 target = null;
             }
         } else {
+            // MinDist starts at Distance, so objects farther than Distance are never picked. It
+            // starts once for all tags, so the nearest object under any tag wins.
+            float MinDist = Distance;
             for (int i = 0; i < TargetTag.Length; i++) {
                 if (GameObject.FindGameObjectsWithTag(TargetTag[i]).Length > 0) {
                     var t = GameObject.FindGameObjectsWithTag(TargetTag[i]);
-                    // MinDist starts at Distance, so objects farther than Distance are never
-                    // picked. It restarts for each tag, so a match under a later tag replaces one
-                    // found under an earlier tag.
-                    float MinDist = Distance;
                     for (int n = 0; n < t.Length; n++) {
                         float dist = Vector3.Distance(t[n].transform.position, this.transform.position);
                         if (MinDist > dist) {

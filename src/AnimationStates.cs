@@ -1,0 +1,4 @@
+// Only held in fields.
+public enum HulkAnimationStates { }
+public enum HumanAnimationStates { }
+public enum EnemyAnimationStates { }

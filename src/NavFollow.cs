@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Only held in fields.
+public class NavFollow : MonoBehaviour
+{
+}
