@@ -8,6 +8,7 @@ using UnityEngine.AI;
 void Run(float seconds) { for (int i = 0; i < Math.Round(seconds / 0.02f); i++) Host.Step(0.02f); }
 var line = "";
 void Say(string text) { Console.WriteLine(line + text); line = ""; }
+void Enter(Component target, Collider other) => target.gameObject.SendMessage("OnTriggerEnter", other);
 string Shown(GameObject g) => !g ? "destroyed" : g.activeInHierarchy ? "shown" : "hidden";
 
 Scene.Floor();
@@ -58,15 +59,15 @@ hero.GetComponent<FPSWalker>().enabled = true;
 Run(2);
 Say($"released: FlyDownword {heroAnim.GetBool("FlyDownword")}, walker landed at y {hero.transform.position.y:F2}");
 
-coin.gameObject.SendMessage("OnTriggerEnter", hPunch);
+Enter(coin, hPunch);
 line = $"4 coins {Constants._coinsCount} after an HPunch, ";
-coin.gameObject.SendMessage("OnTriggerEnter", body);
+Enter(coin, body);
 line += $"{Constants._coinsCount} after the Player: collider on {coin.GetComponent<BoxCollider>().enabled}, mesh {Shown(coin.transform.GetChild(0).gameObject)}, particle {Shown(coin.objParticle)}; ";
 Run(3);
 Say($"3 s later {Shown(coin.gameObject)}");
 
 var paint = car.mat.GetComponent<Renderer>().material;
-car.gameObject.SendMessage("OnTriggerEnter", punch);
+Enter(car, punch);
 line = $"5 car punched: velocity {car.GetComponent<Rigidbody>().velocity}, {paint.color}, particles {car.GetComponent<ParticleSystem>().isPlaying}; ";
 Run(3);
 Say($"3 s later {Shown(car.gameObject)}, {paint.color}");
@@ -76,7 +77,7 @@ line = $"  spinner: {paint.color}, facing {car.transform.forward}; ";
 Run(3);
 Say($"3 s later {Shown(car.gameObject)}");
 
-civilian.gameObject.SendMessage("OnTriggerEnter", hPunch);
+Enter(civilian, hPunch);
 line = $"6 civilian hit: Fall {civilian.anim.GetBool("Fall")}, velocity {civilian.GetComponent<Rigidbody>().velocity}; ";
 Run(2);
 Say($"2 s later {Shown(civilian.gameObject)}");
@@ -98,18 +99,18 @@ line += $"Damage(60): Dead {robotAnim.GetBool("Dead")}, kills {Constants._killRo
 Run(0.2f);
 Say($"0.2 s later {Shown(robot.gameObject)}, icon {Shown(robot.GetComponent<bl_MiniMapItem>().Icon)}");
 
-brawler.gameObject.SendMessage("OnTriggerEnter", hPunch);
-brawler.gameObject.SendMessage("OnTriggerEnter", hKick);
+Enter(brawler, hPunch);
+Enter(brawler, hKick);
 line = $"8 brawler hit: health {brawler.EnemyHealth}, GotHit {brawler.anim.GetCurrentAnimatorStateInfo(0).IsName("GotHit")}; ";
 brawler.gameObject.SendMessage("EnemyAttack");
 line += $"EnemyAttack: Punch collider on {brawler.Punch.GetComponent<Collider>().enabled}, ";
 brawler.gameObject.SendMessage("EnemyAttackOff");
 Say($"EnemyAttackOff: {brawler.Punch.GetComponent<Collider>().enabled}");
-for (int i = 0; i < 18; i++) brawler.gameObject.SendMessage("OnTriggerEnter", hPunch);
+for (int i = 0; i < 18; i++) Enter(brawler, hPunch);
 line = $"  18 more: health {brawler.EnemyHealth}, Death {brawler.anim.GetBool("Death")}, Surrender {Shown(brawler.Surrender)}, canvas {Shown(brawler.healthCanvas)}, Cube {Shown(brawler.Cube)}; ";
 Run(2);
 Say($"2 s later icon {Shown(brawler.GetComponent<bl_MiniMapItem>().Icon)}, Camerax {Shown(brawler.Camerax)}, MainCam {Shown(brawler.MainCam)}, kinematic {brawler.rigi.isKinematic}, collider on {brawler.GetComponent<BoxCollider>().enabled}");
-puncher.gameObject.SendMessage("OnTriggerEnter", punch);
+Enter(puncher, punch);
 Run(2);
 Say($"  Punch: Death {puncher.anim.GetBool("Death")}, velocity {puncher.rigi.velocity}, 2 s later kinematic {puncher.rigi.isKinematic}");
 spun.gameObject.SendMessage("OnCollisionEnter", spinner);

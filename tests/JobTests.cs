@@ -178,11 +178,11 @@ public class JobTests
         hero.transform.position = new Vector3(0, 1, -40);
         var ally = Scene.Make("Ally", new Vector3(-40, 1, 0), tag: "Ally");
         Run(0.04f);
-        Assert.False(Anim(robot, "Attack"));
-        hero.transform.position = new Vector3(0, 1, 5);
+        Assert.False(Anim(robot, "Attack") || Anim(robot, "Run"));
+        hero.transform.position = new Vector3(0, 1, -5);
         ally.transform.position = new Vector3(10, 1, 0);
-        Run(0.02f);
-        Assert.Equal(1, robot.transform.forward.z, 3);
+        Run(0.04f);
+        Assert.Equal(-1, robot.transform.forward.z, 3);
     }
 
     [Fact]

@@ -67,7 +67,6 @@ public struct Color
     public float r, g, b, a;
     public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
     public static Color black => new Color(0, 0, 0);
-    public static Color white => new Color(1, 1, 1);
     public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 }
 
@@ -414,7 +413,7 @@ public class ParticleSystem : Component
 
 public class Material
 {
-    public Color color = Color.white;
+    public Color color = new Color(1, 1, 1);
 }
 
 public class Renderer : Component
