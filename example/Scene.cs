@@ -45,9 +45,7 @@ public static class Scene
     // The hero's HPunch, HKick, Punch, Kick or Spinner collider.
     public static Collider Limb(GameObject hero, string tag)
     {
-        var box = Make(tag, new Vector3(0, 0, 1), hero.transform, tag).AddComponent<BoxCollider>();
-        box.size = new Vector3(0.5f, 0.5f, 0.5f);
-        return box;
+        return Make(tag, new Vector3(0, 0, 1), hero.transform, tag).AddComponent<BoxCollider>();
     }
 
     public static AudioManager Audio()
