@@ -111,17 +111,13 @@ line = $"  18 more: health {brawler.EnemyHealth}, Death {brawler.anim.GetBool("D
 Run(2);
 Say($"2 s later icon {Shown(brawler.GetComponent<bl_MiniMapItem>().Icon)}, Camerax {Shown(brawler.Camerax)}, MainCam {Shown(brawler.MainCam)}, kinematic {brawler.rigi.isKinematic}, collider on {brawler.GetComponent<BoxCollider>().enabled}");
 Enter(puncher, punch);
-Run(2);
-Say($"  Punch: Death {puncher.anim.GetBool("Death")}, velocity {puncher.rigi.velocity}, 2 s later kinematic {puncher.rigi.isKinematic}");
+mage.MagicDeath();
 spun.gameObject.SendMessage("OnCollisionEnter", spinner);
-line = $"  spinner: Death {spun.anim.GetBool("Death")}, time scale {Time.timeScale}, CameraX {Shown(playerCam)}, Camerax {Shown(spun.Camerax)}; ";
+line = $"  Punch, MagicDeath, spinner: Death {puncher.anim.GetBool("Death")} {mage.anim.GetBool("Death")} {spun.anim.GetBool("Death")}, punched velocity {puncher.rigi.velocity}, time scale {Time.timeScale}, CameraX {Shown(playerCam)}, Camerax {Shown(spun.Camerax)}; ";
 Run(4.9f);
 line += $"4.9 s later {Time.timeScale}; ";
 Run(0.2f);
-Say($"5.1 s later {Time.timeScale}");
-mage.MagicDeath();
-Run(2);
-Say($"  MagicDeath: Death {mage.anim.GetBool("Death")}, health {mage.EnemyHealth}, 2 s later kinematic {mage.rigi.isKinematic}");
+Say($"5.1 s later {Time.timeScale}, kinematic {puncher.rigi.isKinematic} {mage.rigi.isKinematic} {spun.rigi.isKinematic}");
 
 gunner.FinalShoot();
 var bullet = GameObject.FindGameObjectWithTag("Bullet");
