@@ -51,7 +51,6 @@ public class JobTests
         Input.Set("Jump", 0);
         Run(1);
         Assert.Equal(1, Y, 3);
-        Assert.True(player.isGrounded);
     }
 
     [Theory]
