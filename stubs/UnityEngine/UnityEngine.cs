@@ -169,7 +169,7 @@ public class GameObject : Object
         copy.transform.localPosition = transform.localPosition;
         copy.transform.rotation = transform.rotation;
         foreach (var c in components.Where(c => c is not Transform)) copy.components.Add(c.CopyTo(copy));
-        foreach (var child in transform.children) child.gameObject.Copy(copy.transform);
+        foreach (var child in transform.children.ToList()) child.gameObject.Copy(copy.transform);
         return copy;
     }
     internal override void Remove()
