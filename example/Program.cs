@@ -117,7 +117,7 @@ line = $"  Punch, MagicDeath, spinner: Death {puncher.anim.GetBool("Death")} {ma
 Run(4.9f);
 line += $"4.9 s later {Time.timeScale}; ";
 Run(0.2f);
-Say($"5.1 s later {Time.timeScale}, kinematic {puncher.rigi.isKinematic} {mage.rigi.isKinematic} {spun.rigi.isKinematic}");
+Say($"5.1 s later {Time.timeScale}, punched canvas {Shown(puncher.healthCanvas)}, kinematic {puncher.rigi.isKinematic} {mage.rigi.isKinematic} {spun.rigi.isKinematic}");
 
 gunner.FinalShoot();
 var bullet = GameObject.FindGameObjectWithTag("Bullet");

@@ -157,6 +157,7 @@ public class EnemyScript : MonoBehaviour
             rigi.AddForce(character.transform.forward * forceImpact);
             anim.SetBool("Death", true);
             death = true;
+            EnemyHealth = 0;
             GetComponent<bl_MiniMapItem>().DestroyItem(die);
             Surrender.SetActive(false);
             Invoke("disable", 2f);
@@ -166,6 +167,7 @@ public class EnemyScript : MonoBehaviour
             rigi.AddForce(character.transform.forward * forceImpact);
             anim.SetBool("Death", true);
             death = true;
+            EnemyHealth = 0;
             GetComponent<bl_MiniMapItem>().DestroyItem(die);
             Surrender.SetActive(false);
             Invoke("disable", 2f);

@@ -227,13 +227,14 @@ public class JobTests
         Assert.All(brawlers, b => Assert.True(b.death && Anim(b, "Death") && !b.Surrender.activeSelf));
         Hit(brawlers[0], "HPunch");
         Hit(brawlers[0], "HKick");
-        Assert.Equal(200, brawlers[0].EnemyHealth);
+        Assert.Equal(0, brawlers[0].EnemyHealth);
         Assert.DoesNotMatch("punch|kick", log.ToString());
         Assert.False(playerCam.activeSelf || playerCam.GetComponent<Camera>().enabled);
         Assert.True(brawlers[3].Camerax.activeSelf);
         Assert.Equal(0.4f, Time.timeScale); // the spinner's slow motion lasts 2 scaled seconds
         Run(4.9f);
         Assert.Equal(0.4f, Time.timeScale);
+        Assert.All(brawlers, b => Assert.False(b.healthCanvas.activeSelf));
         Run(0.2f);
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(new[] { true, true, false, true }, brawlers.Select(b => b.rigi.isKinematic));
