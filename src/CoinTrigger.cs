@@ -12,11 +12,11 @@ public class CoinTrigger : MonoBehaviour
 	{
        if(col.gameObject.tag.Equals("Player"))
         {
-          HideChide();
+          HideChild();
           Destroy(this.gameObject , 3f);   
         }
 	}
-    void HideChide()
+    void HideChild()
     {
         // Disabled first so the coin counts only once while it lingers for three seconds before
         // Destroy.
