@@ -11,7 +11,7 @@ public class EnemyAI : MonoBehaviour {
     public float Distance = 1000f;
     int indexWeapon;
     GameObject target;
-    Transform temp;
+    Transform lastTarget;
     WeaponController weapon;
     float timeAIattack;
     public NavMeshAgent mynavagt;
@@ -38,7 +38,7 @@ public class EnemyAI : MonoBehaviour {
     }
     void Update() {
         if (target) {
-            temp = target.transform;
+            lastTarget = target.transform;
             Vector3 direction = (target.transform.position - transform.position).normalized;
             Quaternion lookRotation = Quaternion.LookRotation(target.transform.position - transform.position);
             transform.rotation = Quaternion.Lerp(transform.rotation, lookRotation, Time.deltaTime * 3f);
@@ -77,13 +77,13 @@ public class EnemyAI : MonoBehaviour {
                 }
             }
         }
-        // temp keeps the last target after target is cleared, so chasing and attacking continue
-        // toward it.
-        if (temp != null) {
-            float distDead = Vector3.Distance(temp.transform.position, this.transform.position);
-            if (distDead > Distance) {
+        // lastTarget keeps the last target after target is cleared, so chasing and attacking
+        // continue toward it.
+        if (lastTarget != null) {
+            float targetDistance = Vector3.Distance(lastTarget.position, this.transform.position);
+            if (targetDistance > Distance) {
                 mynavagt.enabled = true;
-                mynavagt.destination = temp.transform.position;
+                mynavagt.destination = lastTarget.position;
                 anim.SetBool("Attack", false);
                 anim.SetBool("Run", true);
                 anim.SetBool("Idle", false);
@@ -95,7 +95,7 @@ public class EnemyAI : MonoBehaviour {
                 }
             }
             // At exactly Distance neither branch runs.
-            if (distDead < Distance) {
+            if (targetDistance < Distance) {
                 mynavagt.enabled = false;
                 target = null;
                 anim.SetBool("Attack", true);
@@ -108,12 +108,12 @@ public class EnemyAI : MonoBehaviour {
                     weapon.LaunchWeapon(1);
                 }
             }
-            transform.LookAt(temp.position);
+            transform.LookAt(lastTarget.position);
             // isdead makes the death effects and the kill count run only once.
             if (Health <= 0 && !isdead) {
                 anim.SetBool("Dead", true);
                 Invoke("DeadFalse", 0.1f);
-                GameObject DeadEnmey = Instantiate(deadCharacter, this.transform.position, this.transform.rotation);
+                Instantiate(deadCharacter, this.transform.position, this.transform.rotation);
                 Invoke("DestroyComp", .1f);
                 isdead = true;
                 Constants._killRobot ++;
@@ -121,7 +121,7 @@ public class EnemyAI : MonoBehaviour {
         }
         // The bar is 2 units wide at full health and shrinks linearly, e.g. 50 of 100 health gives
         // a width of 1.
-        HealthSpirte.GetComponent<SpriteRenderer>().size = new Vector2(2f / TotalHealth * Health, .5f);
+        HealthSpirte.size = new Vector2(2f / TotalHealth * Health, .5f);
     }
     /// <summary>
     /// Hits are ignored once Health reaches zero, and a single hit can push it below zero.
