@@ -66,7 +66,7 @@ public class EnemyScript : MonoBehaviour
         if (healthCanvas)
         {
             // The fill Image is expected to be the first child of the canvas's first child.
-            healthCanvas.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().fillAmount = EnemyHealth / startingHealth;
+            healthCanvas.transform.GetChild(0).GetChild(0).GetComponent<Image>().fillAmount = EnemyHealth / startingHealth;
         }
         
     }
@@ -209,7 +209,7 @@ public class EnemyScript : MonoBehaviour
     {
         EnemyHealth -= amount;
         if (healthCanvas)
-            healthCanvas.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>().fillAmount = EnemyHealth / startingHealth;
+            healthCanvas.transform.GetChild(0).GetChild(0).GetComponent<Image>().fillAmount = EnemyHealth / startingHealth;
 
         if (EnemyHealth <= 0 && !death)
         {
