@@ -30,16 +30,16 @@ public class CivilianForceImpact : MonoBehaviour {
 
             // Pushes along the hero's facing, not away from the contact point.
             rigi.AddForce(target.transform.forward * force);
-            // Invoked by name, so renaming falsee breaks this silently; each further hit schedules
-            // another call.
-            Invoke("falsee", 2f);
+            // Invoked by name, so renaming Deactivate breaks this silently; each further hit
+            // schedules another call.
+            Invoke("Deactivate", 2f);
         }
         else if (col.gameObject.tag == "HKick")
         {
             anim.SetBool("Fall", true);
 
             rigi.AddForce(target.transform.forward * force);
-            Invoke("falsee", 2f);
+            Invoke("Deactivate", 2f);
         }
     }
     void OnCollisionEnter(Collision collision)
@@ -49,11 +49,11 @@ public class CivilianForceImpact : MonoBehaviour {
             anim.SetBool("Fall", true);
              
             rigi.AddForce(target.transform.forward * force);
-            Invoke("falsee", 2f);
+            Invoke("Deactivate", 2f);
         }
     }
 
-    void falsee()
+    void Deactivate()
     {
         gameObject.SetActive(false);
     }
